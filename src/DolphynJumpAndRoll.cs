@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class DolphynJumpAndRoll : StateMachineBehaviour
+{
+    private StartLookingAtMe starLookingAtMe;
+
+    /// <summary>
+    /// When this animator state ends, the StartLookingAtMe on the same object is sent back to its
+    /// rest pose.
+    /// </summary>
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        if (starLookingAtMe == null)
+        {
+            starLookingAtMe = animator.GetComponent<StartLookingAtMe>();
+        }
+        starLookingAtMe.StartLookingAtMeNow(false);
+    }
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ReturnToPositionManager : MonoBehaviour {
+	private ReturnToPosition[] returnToPositonArray;
+	private void Start () {
+		Transform parent = transform.parent;
+		// Searches from the parent down, so siblings are included. Objects added after Start are
+		// not in the list.
+		returnToPositonArray = parent.GetComponentsInChildren<ReturnToPosition>();
+	}
+	
+	public void OnClick() {
+		foreach (ReturnToPosition item in returnToPositonArray)
+		{
+			item.ReturnToPositionNow();
+		}
+	}
+}
