@@ -60,9 +60,12 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
         {
             string actualNote = musicSheetSplitted[actualNoteIndex];
             string pitchS = "1";
-            // NextIndex returns false when it wrapped to the start of the sheet, and pitch then
-            // stays 1.
-            if (NextIndex())
+            // Read before NextIndex, which may load the next sheet and its offset.
+            float pitchOffset = actualPitchOffset;
+            // NextIndex returns false when it wrapped to the start of the sheet: pitch then
+            // stays 1, and the index already stands on the next note.
+            bool hasPitchToken = NextIndex();
+            if (hasPitchToken)
             {
                 pitchS = musicSheetSplitted[actualNoteIndex];
             }
@@ -70,10 +73,13 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
             AudioSource audioSourceToPlay = FindAudioSource(actualNote);
             float pitch = ParsePitch(pitchS);
             // For example, pitch 0.5 plus an offset of 0.2 gives 0.7.
-            audioSourceToPlay.pitch = pitch + actualPitchOffset;
+            audioSourceToPlay.pitch = pitch + pitchOffset;
             audioSourceToPlay.Play();
             // For "do re 0.5", the first tap plays do at pitch 1 and the second plays re at 0.5.
-            NextIndex();
+            if (hasPitchToken)
+            {
+                NextIndex();
+            }
             timeLeft = timeBetweenSound;
         }
     }
