@@ -177,12 +177,17 @@ public class JobTests : SceneTest
     }
 
     [Fact]
-    public void PlatformSinksGetSceneAndUrl()
+    public void LoadSceneLoadsTheBuildIndex()
     {
-        GameObject menu = new GameObject("menu");
-        menu.AddComponent<LoadSceneNow>().LoadScene(2);
-        menu.AddComponent<OpenURL>().OpenURLNow();
-        Assert.Equal(new[] { "LoadScene 2", "OpenURL https://links.example/MoreApps" }, Printed);
+        new GameObject("menu").AddComponent<LoadSceneNow>().LoadScene(2);
+        Assert.Equal(new[] { "LoadScene 2" }, Printed);
+    }
+
+    [Fact]
+    public void OpenURLHandsItsUrlToThePlatform()
+    {
+        new GameObject("more").AddComponent<OpenURL>().OpenURLNow();
+        Assert.Equal(new[] { "OpenURL https://links.example/MoreApps" }, Printed);
     }
 
     [Fact]
