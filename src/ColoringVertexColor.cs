@@ -31,8 +31,8 @@ public class ColoringVertexColor : MonoBehaviour {
 				Color[] newColors = new Color[vertices.Length];
 				for (int i = 0; i < vertices.Length; i++) {
 					// A weight of 0.5 moves halfway to the tint; white with red gives (1, 0.5,
-					// 0.5).
-					newColors[i] = Color.Lerp(actualColor[i], color, colorWeight);
+					// 0.5). A mesh with no stored colours counts as white.
+					newColors[i] = Color.Lerp(i < actualColor.Length ? actualColor[i] : Color.white, color, colorWeight);
 					pointsRemainInThisFrame --;
 					// Work pauses after every pointsPerFrame vertices. Colors are written only
 					// once a whole mesh is done.

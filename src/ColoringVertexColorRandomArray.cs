@@ -38,6 +38,10 @@ public class ColoringVertexColorRandomArray : MonoBehaviour
 
             if (mesh != null)
             {
+                // Each renderer gets its own copy, so the mesh asset and other instances keep
+                // their colours.
+                mesh = Instantiate(mesh);
+                meshFilter.sharedMesh = mesh;
                 Vector3[] vertices = mesh.vertices;
                 Color[] actualColor = mesh.colors;
 
@@ -45,10 +49,9 @@ public class ColoringVertexColorRandomArray : MonoBehaviour
 
                 for (int i = 0; i < vertices.Length; i++)
                 {
-                    // actualColor has one entry per vertex only if the mesh already carries vertex
-                    // colours; with colorWeight 0.5 the result is the midpoint of old colour and
-                    // tint.
-                    newColors[i] =  Color.Lerp(actualColor[i], color, colorWeight);                    
+                    // A mesh with no stored colours counts as white; with colorWeight 0.5 the result
+                    // is the midpoint of old colour and tint.
+                    newColors[i] =  Color.Lerp(i < actualColor.Length ? actualColor[i] : Color.white, color, colorWeight);                    
 
                     pointsRemainInThisFrame--;
 
@@ -62,8 +65,6 @@ public class ColoringVertexColorRandomArray : MonoBehaviour
                     }
                 }
 
-                // Writes to sharedMesh, so every renderer sharing this mesh asset sees the new
-                // colours.
                 mesh.colors = newColors;
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class PlaySoundNowInOrderByName : MonoBehaviour
@@ -56,7 +57,7 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
     {
         // Taps are ignored until the warm-up is over and timeBetweenSound has passed since the
         // last note.
-        if (timeLeft <= 0 && timeToStartMusic < actualTimeToStartMusic)
+        if (timeLeft <= 0 && timeToStartMusic <= actualTimeToStartMusic)
         {
             string actualNote = musicSheetSplitted[actualNoteIndex];
             string pitchS = "1";
@@ -171,9 +172,9 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
     {
         float pitch = 1;
 
-        // Parsing uses the current culture's decimal separator. A token that is not a number is
-        // taken as the next note: stepping back lets the following NextIndex land on it again.
-        if (!float.TryParse(pitchS, out pitch))
+        // Pitches use a dot in any culture. A token that is not a number is taken as the next
+        // note: stepping back lets the following NextIndex land on it again.
+        if (!float.TryParse(pitchS, NumberStyles.Float, CultureInfo.InvariantCulture, out pitch))
         {
             pitch = 1;
             AudioSource audioSourceToPlay = FindAudioSource(pitchS);

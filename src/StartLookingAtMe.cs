@@ -11,17 +11,22 @@ public class StartLookingAtMe : MonoBehaviour
     private Vector3 reposo;
 
     private bool _lookAtMe;
+    private IEnumerator _turning;
 
     public void StartLookingAtMeNow(bool lookAtMe)
     {
         _lookAtMe = lookAtMe;
+        if (_turning != null)
+        {
+            StopCoroutine(_turning);
+        }
         if (!lookAtMe)
         {
-            StartCoroutine(GoToReposo());
+            StartCoroutine(_turning = GoToReposo());
         }
         else
         {
-            StartCoroutine(LookAtMe());
+            StartCoroutine(_turning = LookAtMe());
         }
     }
 
@@ -69,5 +74,6 @@ public class StartLookingAtMe : MonoBehaviour
             yield return new WaitForEndOfFrame();
             time += Time.deltaTime;
         }
+        transformLooking.localRotation = goTo;
     }
 }

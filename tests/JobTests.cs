@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -287,11 +288,19 @@ public class JobTests : SceneTest
         piano.PlaySound();
         Assert.Empty(Played);
         Engine.Frame(0.75f);
+        // Pitches are read with a dot whatever the device's culture.
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         for (int i = 0; i < 9; i++)
         {
             piano.PlaySound();
         }
-        string[] expected = { "do 1.25", "re 0.75", "do 1.25", "re 0.75", "mi 1", "do 1", "mi 1", "do 1", "do 1.25" };
+        CultureInfo.CurrentCulture = culture;
+        // With no warm-up, the first tap plays.
+        PlaySoundNowInOrderByName bell = Load<PlaySoundNowInOrderByName>(new GameObject("bell"), "musicSheets", sheets, "notes", notes, "timeToStartMusic", 0f);
+        Engine.Frame(0.1f);
+        bell.PlaySound();
+        string[] expected = { "do 1.25", "re 0.75", "do 1.25", "re 0.75", "mi 1", "do 1", "mi 1", "do 1", "do 1.25", "do 1.25" };
         Assert.Equal(System.Array.ConvertAll(expected, n => "AudioSource " + n.Replace(" ", " plays at pitch ")), Played);
         Assert.Contains("Error: There is a wrong note fa", Printed);
     }

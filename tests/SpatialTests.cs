@@ -33,21 +33,36 @@ public class SpatialTests : SceneTest
         Engine.Frame(0.1f);
         Assert.All(second.mesh.colors, c => Assert.Equal(half, c));
         Assert.All(shared.colors, c => Assert.Equal(Color.white, c));
+
+        // A mesh with no stored colours is taken as white.
+        MeshFilter bare = Child("c", fish).AddComponent<MeshFilter>();
+        bare.sharedMesh = new Mesh { vertices = new Vector3[2] };
+        fish.GetComponent<ColoringVertexColor>().Coloring();
+        Frames(2, 0.1f);
+        Assert.Equal(new[] { half, half }, bare.mesh.colors);
     }
 
     [Fact]
-    public void OneRandomTintColoursEverySkinnedSharedMesh()
+    public void OneRandomTintColoursEachInstancesOwnSkinnedMeshes()
     {
-        GameObject fish = new GameObject("fish");
-        Mesh[] meshes = { WhiteMesh(2), WhiteMesh(3) };
-        foreach (Mesh mesh in meshes)
+        Mesh shared = WhiteMesh(2);
+        SkinnedMeshRenderer[] skins = new SkinnedMeshRenderer[3];
+        for (int i = 0; i < skins.Length; i++)
         {
-            Child("skin", fish).AddComponent<SkinnedMeshRenderer>().sharedMesh = mesh;
+            skins[i] = Child("skin", new GameObject("fish")).AddComponent<SkinnedMeshRenderer>();
+            skins[i].sharedMesh = shared;
         }
-        Load<ColoringVertexColorRandomArray>(fish, "colors", new[] { Color.red, Color.blue });
-        Color tint = meshes[0].colors[0];
-        Assert.Contains(tint, new[] { new Color(1, 0.5f, 0.5f, 1), new Color(0.5f, 0.5f, 1, 1) });
-        Assert.All(meshes.SelectMany(m => m.colors), c => Assert.Equal(tint, c));
+        // The first fish also has a mesh with no stored colours.
+        SkinnedMeshRenderer bare = Child("bare", skins[0].transform.parent.gameObject).AddComponent<SkinnedMeshRenderer>();
+        bare.sharedMesh = new Mesh { vertices = new Vector3[3] };
+        foreach (SkinnedMeshRenderer skin in skins)
+        {
+            Load<ColoringVertexColorRandomArray>(skin.transform.parent.gameObject, "colors", new[] { Color.red, Color.blue });
+        }
+        Color tint = skins[0].sharedMesh.colors[0];
+        Assert.Equal(new[] { tint, tint, tint }, bare.sharedMesh.colors);
+        Assert.All(skins, s => Assert.All(s.sharedMesh.colors, c => Assert.Contains(c, new[] { new Color(1, 0.5f, 0.5f, 1), new Color(0.5f, 0.5f, 1, 1) })));
+        Assert.All(shared.colors, c => Assert.Equal(Color.white, c));
     }
 
     private static StartLookingAtMe Looker(out Transform head, out Transform target)

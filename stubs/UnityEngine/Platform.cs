@@ -172,6 +172,8 @@ namespace UnityEngine
         public Vector3[] vertices { get; set; } = new Vector3[0];
 
         public Color[] colors { get; set; } = new Color[0];
+
+        internal Mesh Copy(string copyName) => new Mesh { name = copyName, vertices = (Vector3[])vertices.Clone(), colors = (Color[])colors.Clone() };
     }
 
     public class MeshFilter : Component
@@ -189,7 +191,7 @@ namespace UnityEngine
             {
                 if (own == null && sharedMesh != null)
                 {
-                    own = new Mesh { name = sharedMesh.name, vertices = (Vector3[])sharedMesh.vertices.Clone(), colors = (Color[])sharedMesh.colors.Clone() };
+                    own = sharedMesh.Copy(sharedMesh.name);
                     sharedMesh = own;
                 }
                 return own;

@@ -30,7 +30,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            return Engine.Clone(original, null, null);
+            return original is Mesh mesh ? (T)(Object)mesh.Copy(mesh.name + "(Clone)") : Engine.Clone(original, null, null);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
