@@ -93,14 +93,11 @@ public class MusicSheet : MonoBehaviour
     {
         public int Compare(Note x, Note y)
         {
-            Note a = x;
-            Note b = y;
-
             int r = 0;
 
             // Orders by ascending time; equal times compare as 0 and List.Sort does not keep their
             // order.
-            float distance = a.time - b.time;
+            float distance = x.time - y.time;
 
             if(distance > 0)
             {
