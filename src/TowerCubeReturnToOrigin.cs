@@ -10,7 +10,7 @@ public class TowerCubeReturnToOrigin : MonoBehaviour
     private bool visible = false;
     Camera cameraMain;
     Rigidbody mRigidBody;
-    float distance = 100f;
+    float speed = 100f;
     float distanceToFocus = 70f;
     bool isFocused = true;
 
@@ -36,9 +36,7 @@ public class TowerCubeReturnToOrigin : MonoBehaviour
         // Needs a main camera and an assigned origin, or this throws.
         if (isFocused && !visible && Vector3.Distance(cameraMain.transform.position, transform.position) < distanceToFocus)
         {
-            float deltaTime = Time.deltaTime;
-
-            transform.position = Vector3.MoveTowards(transform.position, origin.position, distance * deltaTime);
+            transform.position = Vector3.MoveTowards(transform.position, origin.position, speed * Time.deltaTime);
         }
 
         if (!visible)
