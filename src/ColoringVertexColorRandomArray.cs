@@ -29,19 +29,19 @@ public class ColoringVertexColorRandomArray : MonoBehaviour
         // colors array throws here.
         int index = Random.Range(0, colors.Length);
         Color color = colors[index];
-        SkinnedMeshRenderer[] meshFilters = GetComponentsInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer[] skinnedRenderers = GetComponentsInChildren<SkinnedMeshRenderer>();
         int pointsRemainInThisFrame = pointsPerFrame;
 
-        foreach (SkinnedMeshRenderer meshFilter in meshFilters)
+        foreach (SkinnedMeshRenderer skinnedRenderer in skinnedRenderers)
         {
-            Mesh mesh = meshFilter.sharedMesh;
+            Mesh mesh = skinnedRenderer.sharedMesh;
 
             if (mesh != null)
             {
                 // Each renderer gets its own copy, so the mesh asset and other instances keep
                 // their colours.
                 mesh = Instantiate(mesh);
-                meshFilter.sharedMesh = mesh;
+                skinnedRenderer.sharedMesh = mesh;
                 Vector3[] vertices = mesh.vertices;
                 Color[] actualColor = mesh.colors;
 
