@@ -61,24 +61,22 @@ public class TowerCubeDrag : MonoBehaviour
 
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.BeginDrag;
-        // The cast assumes the event system always sends PointerEventData for these pointer
-        // events.
-        entry.callback.AddListener((data) => { OnBeginDrag((PointerEventData)data); });
+        entry.callback.AddListener((data) => { OnBeginDrag(data); });
         trigger.triggers.Add(entry);
 
         entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.Drag;
-        entry.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
+        entry.callback.AddListener((data) => { OnDrag(data); });
         trigger.triggers.Add(entry);
 
         entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.EndDrag;
-        entry.callback.AddListener((data) => { OnEndDrag((PointerEventData)data); });
+        entry.callback.AddListener((data) => { OnEndDrag(data); });
         trigger.triggers.Add(entry);
 
         entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.PointerUp;
-        entry.callback.AddListener((data) => { OnPointerUp((PointerEventData)data); });
+        entry.callback.AddListener((data) => { OnPointerUp(data); });
         trigger.triggers.Add(entry);
     }
 
