@@ -92,9 +92,7 @@ public class TowerCubeDrag : MonoBehaviour
 
         // The press raycast gives the world point grabbed; later movement is measured as the
         // offset from this point.
-        RaycastResult raycastResult = pointerData.pointerPressRaycast;
-
-        _worldInitHitPosition = raycastResult.worldPosition;
+        _worldInitHitPosition = pointerData.pointerPressRaycast.worldPosition;
 
         // Falls back to moving this object when none is assigned.
         if (objectToMove == null) objectToMove = transform;
@@ -268,7 +266,7 @@ public class TowerCubeDrag : MonoBehaviour
         Gizmos.color = Color.magenta;
         Gizmos.DrawLine(_worldInitHitPosition, _actualWorldHitPosition);
 
-        Gizmos.color = new Color(1, 1, 1, 1);
+        Gizmos.color = Color.white;
         Gizmos.DrawSphere(_actualWorldHitPosition, 1f);
     }    
 }
