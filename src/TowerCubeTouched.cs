@@ -135,11 +135,10 @@ public class TowerCubeTouched : MonoBehaviour
     /// <summary>
     /// Debug-only outline of a plane around a point along a ray.
     /// </summary>
-    void DrawPlane(Vector3 normalReference, Vector3 positionReference, Vector3 direction, float distance)
+    void DrawPlane(Vector3 normal, Vector3 positionReference, Vector3 direction, float distance)
     {
         Vector3 hitPoint = positionReference + direction * distance;
 
-        Vector3 normal = normalReference;
         Vector3 aux = Vector3.up;
         // Crossing with forward fails when the normal is parallel to it, so up is used instead.
         if (normal.normalized != Vector3.forward)
