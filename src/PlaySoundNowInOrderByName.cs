@@ -103,7 +103,7 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
 
     private bool NextIndex()
     {
-        bool wasPitchTime = false;
+        bool wrapped = false;
         if (actualNoteIndex >= musicSheetSplitted.Length - 1)
         {
             // Each end of the sheet uses up one repeat, so reproduceTimes 1 plays a sheet twice.
@@ -115,14 +115,14 @@ public class PlaySoundNowInOrderByName : MonoBehaviour
                 IncrementActualSheetIndex();
             }
             actualNoteIndex = 0;
-            wasPitchTime = true;
+            wrapped = true;
         }
         else
         {
             actualNoteIndex++;
         }
 
-        return !wasPitchTime;
+        return !wrapped;
     }
 
     private void IncrementActualSheetIndex()
