@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class DolphynJumpAndRoll : StateMachineBehaviour
 {
-    private StartLookingAtMe starLookingAtMe;
+    private StartLookingAtMe startLookingAtMe;
 
     /// <summary>
     /// When this animator state ends, the StartLookingAtMe on the same object is sent back to its
@@ -10,10 +10,10 @@ public class DolphynJumpAndRoll : StateMachineBehaviour
     /// </summary>
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
-        if (starLookingAtMe == null)
+        if (startLookingAtMe == null)
         {
-            starLookingAtMe = animator.GetComponent<StartLookingAtMe>();
+            startLookingAtMe = animator.GetComponent<StartLookingAtMe>();
         }
-        starLookingAtMe.StartLookingAtMeNow(false);
+        startLookingAtMe.StartLookingAtMeNow(false);
     }
 }
