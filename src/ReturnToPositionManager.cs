@@ -1,16 +1,16 @@
 using UnityEngine;
 
 public class ReturnToPositionManager : MonoBehaviour {
-	private ReturnToPosition[] returnToPositonArray;
+	private ReturnToPosition[] returnToPositionArray;
 	private void Start () {
 		Transform parent = transform.parent;
 		// Searches from the parent down, so siblings are included. Objects added after Start are
 		// not in the list.
-		returnToPositonArray = parent.GetComponentsInChildren<ReturnToPosition>();
+		returnToPositionArray = parent.GetComponentsInChildren<ReturnToPosition>();
 	}
 	
 	public void OnClick() {
-		foreach (ReturnToPosition item in returnToPositonArray)
+		foreach (ReturnToPosition item in returnToPositionArray)
 		{
 			item.ReturnToPositionNow();
 		}
